@@ -1,0 +1,75 @@
+using System.Runtime.CompilerServices;
+using System.Security.Permissions;
+using Menu;
+using RWCustom;
+using UnityEngine;
+using SlugBase.Features;
+using SlugTemplate;
+using SlugBase;
+using SlugBase.DataTypes;
+using BepInEx;
+
+namespace MLCat
+{
+    /// <summary>
+    /// Spore-cloud breathing effect for players whose feature is true. inspore and sporedrown are
+    /// shared by all such players.
+    /// </summary>
+    public class StunBySpore
+    {
+        public int TimeStacker;
+        public int sporedrown;
+        public bool inspore;
+        public PlayerFeature<bool> playerFeature;
+
+        public StunBySpore(PlayerFeature<bool> playerFeature)
+        {
+            this.playerFeature = playerFeature;
+        }
+        public void Hook()
+        {
+        }
+
+        private void SporeCloud_Update(On.SporeCloud.orig_Update orig, SporeCloud self, bool eu)
+        {
+            orig.Invoke(self, eu);
+            foreach (AbstractCreature abstractCreature in self.room.abstractRoom.creatures)
+            {
+                if ( abstractCreature.realizedCreature != null)
+                {
+                    Creature creature = abstractCreature.realizedCreature;
+                    if (creature is Player && playerFeature.TryGet((Player)creature, out var value) && value)
+                    {
+                        // The reach is the cloud radius plus the body chunk radius plus a margin
+                        // of 20.
+                        if (Custom.DistLess(creature.mainBodyChunk.pos, self.pos, self.rad + creature.mainBodyChunk.rad +20f))
+                        {
+                            sporedrown = 10;
+                            inspore = true;
+                        }
+                        else
+                        {
+                            // Each checked player overwrites inspore, so the last one in the
+                            // creature list decides.
+                            inspore = false;
+                        }
+                    }
+                }
+            }
+        }
+        
+        private void Player_Update(On.Player.orig_Update orig, Player self, bool eu)
+        {
+            orig.Invoke(self, eu);
+            if (playerFeature.TryGet(self, out var value) && value)
+            {
+                if (inspore)
+                {
+                    // Lungs lose one unit per update while inspore stays set, after the normal
+                    // update has run.
+                    self.airInLungs--;
+                }
+            }
+        }
+    }
+}
