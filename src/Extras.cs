@@ -1,7 +1,6 @@
 using System;
 using Menu;
 using UnityEngine;
-using static SlugTemplate.Constants;
 using BepInEx;
 using MoreSlugcats;
 using System.Runtime.CompilerServices;

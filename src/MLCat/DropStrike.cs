@@ -12,9 +12,7 @@ using Debug = UnityEngine.Debug;
 using MoreSlugcats;
 using System.Runtime.CompilerServices;
 using SlugBase;
-using static SlugTemplate.Constants;
 using static SlugTemplate.Plugin;
-using static SlugTemplate.Hooks;
 using SlugTemplate;
 
 namespace MLCat
