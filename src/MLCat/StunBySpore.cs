@@ -28,6 +28,8 @@ namespace MLCat
         }
         public void Hook()
         {
+            On.SporeCloud.Update += SporeCloud_Update;
+            On.Player.Update += Player_Update;
         }
 
         private void SporeCloud_Update(On.SporeCloud.orig_Update orig, SporeCloud self, bool eu)

@@ -28,7 +28,7 @@ namespace MLCat
             orig.Invoke(self, sLeaser, rCam);
             // The atlas is reloaded every time sprites are initiated, and the static field is
             // shared by every player.
-            tailAtlas = Futile.atlasManager.LoadImage("atlases/你的自定义尾巴贴图名");
+            tailAtlas = Futile.atlasManager.LoadAtlas("atlases/你的自定义尾巴贴图名");
             // 13 triangles arranged as a strip over 15 vertices, with vertices 2k and 2k+1 forming
             // the k-th pair across the tail.
             TriangleMesh.Triangle[] tris = new TriangleMesh.Triangle[]

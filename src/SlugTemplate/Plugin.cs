@@ -65,6 +65,7 @@ namespace SlugTemplate
         }
         DMOracleHook dMOracleHook = new DMOracleHook();
         ElectricImmunity zapCoilImmunity = new ElectricImmunity();
+        StunBySpore stunBySpore = new StunBySpore(IsML);
 
         public void OnEnable()
         {
@@ -88,8 +89,45 @@ namespace SlugTemplate
             On.SlugcatHand.EngageInMovement += SlugcatHand_EngageInMovement;
 
             zapCoilImmunity.Hook();
+            stunBySpore.Hook();
             mLGraphics.Hook();
             MantisEnum.RegisterValues();
+        }
+
+        public void OnDisable()
+        {
+            MantisEnum.UnregisterValues();
+        }
+
+        //A mantis holds the creatures it may hold unstunned in one hand.
+        private Player.ObjectGrabability Player_Grabability(On.Player.orig_Grabability orig, Player self, PhysicalObject obj)
+        {
+            if (modules.TryGetValue(self, out MLModule module) && module.IsMantis && obj is Creature creature && self.IsCreatureLegalToHoldWithoutStun(creature))
+            {
+                return Player.ObjectGrabability.OneHand;
+            }
+            return orig(self, obj);
+        }
+
+        //On a ceiling the hands grip it, one step at a time.
+        private bool SlugcatHand_EngageInMovement(On.SlugcatHand.orig_EngageInMovement orig, SlugcatHand self)
+        {
+            if (_HandOwner.TryGetValue(self, out Player player) && _HandData.TryGetValue(self, out CeilingClimbHands hand) && player.bodyMode == MantisEnum.CeilingClimb)
+            {
+                Vector2 bodyPos = player.mainBodyChunk.pos;
+                // A new grip is taken once the body has moved a step from where the last one was
+                // taken, a step ahead in the direction of travel.
+                if (hand.LastGrabPos == Vector2.zero || !Custom.DistLess(bodyPos, hand.LastGripBodyPos, StepLength))
+                {
+                    float ceilingY = player.room.MiddleOfTile(player.bodyChunks[0].pos + new Vector2(0f, 20f)).y - 10f;
+                    hand.LastGrabPos = new Vector2(bodyPos.x + hand.Dir.x * HandWidth + player.input[0].x * StepLength, ceilingY);
+                    hand.LastGripBodyPos = bodyPos;
+                }
+                self.mode = Limb.Mode.HuntAbsolutePosition;
+                self.absoluteHuntPos = hand.LastGrabPos;
+                return true;
+            }
+            return orig(self);
         }
 
         //Mantises can hold these creatures without stunning them.
