@@ -42,9 +42,8 @@ public abstract class Scene
         graphics.DrawSprites(sprites, new RoomCamera(), 1f, Vector2.zero);
     }
 
-    protected static FieldInfo Hooks(Type hooks, string name) => hooks.GetField(name, BindingFlags.Static | BindingFlags.NonPublic);
-
-    protected static int Subscribers(Type hooks, string name) => (Hooks(hooks, name).GetValue(null) as Delegate)?.GetInvocationList().Length ?? 0;
+    protected static int Subscribers(Type hooks, string name) =>
+        (hooks.GetField(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null) as Delegate)?.GetInvocationList().Length ?? 0;
 
     // Takes a template's hooks off every player's graphics again.
     protected static void Unhook(object template)
