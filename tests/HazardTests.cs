@@ -27,8 +27,8 @@ public class HazardTests : Scene
     {
         ZapCoil coil = new ZapCoil(new FloatRect(530f, 200f, 560f, 400f));
         room.AddObject(coil);
-        Fly fly = Host.AddCreature<Fly>(room, new Vector2(500f, 250f));
         Player player = AddPlayer();
+        Fly fly = Host.AddCreature<Fly>(room, new Vector2(500f, 250f));
         foreach (BodyChunk chunk in player.bodyChunks.Append(fly.mainBodyChunk)) chunk.ContactPoint = new IntVector2(1, 0);
         coil.Update(false);
         Assert.True(fly.dead);
@@ -40,11 +40,13 @@ public class HazardTests : Scene
     {
         ElectricDeath lightning = new ElectricDeath { Intensity = 1f };
         room.AddObject(lightning);
-        Fly fly = Host.AddCreature<Fly>(room, new Vector2(400f, 300f));
         Player player = AddPlayer();
+        Fly fly = Host.AddCreature<Fly>(room, new Vector2(400f, 300f));
         foreach (BodyChunk chunk in player.bodyChunks.Append(fly.mainBodyChunk)) chunk.ContactPoint = new IntVector2(0, -1);
-        for (int i = 0; i < 100; i++) lightning.Update(false);
-        Assert.True(((HealthState)fly.State).health < 1f);
+        // A chunk is sparked in about one update of four, for about 0.95 damage: near 95 in 400
+        // updates, and near 24 if the player's sparks ended the update before the fly.
+        for (int i = 0; i < 400; i++) lightning.Update(false);
+        Assert.True(((HealthState)fly.State).health < -49f);
         Assert.Equal(1f, player.playerState.health);
     }
 }

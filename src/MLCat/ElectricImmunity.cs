@@ -127,12 +127,11 @@ namespace MLCat
                                     {
                                         num3 = Mathf.Pow(UnityEngine.Random.value, 0.9f) * 2f;
                                     }
-                                    // Meeting a chunk of this character returns from the whole
-                                    // update, so later objects are neither shocked nor pushed this
-                                    // frame.
+                                    // A chunk of this character is pushed but not hurt; the update
+                                    // goes on to the next chunk.
                                     if ((self.room.physicalObjects[j][k] as Player) != null && Plugin.IsML.TryGet(self.room.physicalObjects[j][k] as Player, out bool ML) && ML)
                                     {
-                                        return;
+                                        continue;
                                     }
                                     (self.room.physicalObjects[j][k] as Creature).Violence(null, null, self.room.physicalObjects[j][k].bodyChunks[l], null, Creature.DamageType.Electric, num3, num2 * 40f);
                                 }
@@ -183,12 +182,11 @@ namespace MLCat
                                     self.room.physicalObjects[i][j].bodyChunks[k].vel -= (vector * 6f + Custom.RNV() * UnityEngine.Random.value) / self.room.physicalObjects[i][j].bodyChunks[k].mass;
                                     if (self.room.physicalObjects[i][j] is Creature)
                                     {
-                                        // Returns from the whole update for this character, which
-                                        // also skips the disruption, flicker and power logic below
-                                        // for that frame.
+                                        // This character is spared; the update goes on to the next
+                                        // chunk.
                                         if ((self.room.physicalObjects[i][j] as Player) != null && Plugin.IsML.TryGet(self.room.physicalObjects[i][j] as Player, out bool ML) && ML)
                                         {
-                                            return;
+                                            continue;
                                         }
                                         (self.room.physicalObjects[i][j] as Creature).Die();
                                     }
