@@ -59,6 +59,10 @@ public class OracleTests : Scene
         Assert.Equal(new[] { "AIimg3a_m", "AIimg3d_DM" }, meet.showImage.imageNames);
         Assert.Equal(330, meet.communicationPause);
         Assert.Equal(2, meet.communicationIndex);
+        room.game.session.characterStats.name = SlugcatStats.Name.White;
+        behavior.pearlPickupReaction = behavior.lastPearlPickedUp = true;
+        meet.Update();
+        Assert.True(behavior.pearlPickupReaction && behavior.lastPearlPickedUp);
     }
 
     [Fact]

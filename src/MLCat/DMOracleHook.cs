@@ -201,19 +201,18 @@ namespace MLCat
 
         }
         /// <summary>
-        /// Drives the ThirdCurious and StartDialog actions by tick count for the mod's character.
-        /// The pearl flags are cleared before the character check, so they are cleared for every
-        /// character.
+        /// Drives the ThirdCurious and StartDialog actions by tick count for the mod's character,
+        /// and clears its pearl flags.
         /// </summary>
         private void SSOracleMeetWhite_Update(On.SSOracleBehavior.SSOracleMeetWhite.orig_Update orig, SSOracleBehavior.SSOracleMeetWhite self)
         {
-            self.owner.pearlPickupReaction = false;
-            self.owner.lastPearlPickedUp = false;
             if (self.oracle.room.game.session.characterStats.name.value != Plugin.MLname)
             {
                 orig.Invoke(self);
                 return;
             }
+            self.owner.pearlPickupReaction = false;
+            self.owner.lastPearlPickedUp = false;
 
             if (ModManager.MSC && self.owner.action == MoreSlugcatsEnums.SSOracleBehaviorAction.MeetWhite_ThirdCurious)
             {
