@@ -153,6 +153,18 @@ public class PlayerTests : Scene
     }
 
     [Fact]
+    public void ADiveStrikesACreatureThatHasNoHealthState()
+    {
+        Player player = AddPlayer();
+        Fly fly = Host.AddCreature<Fly>(room, player.mainBodyChunk.pos);
+        fly.abstractCreature.state = new CreatureState();
+        Press(player, jump: true, pickup: true);
+        player.Update(false);
+        Assert.Same(player.abstractCreature, fly.killTag);
+        Assert.False(fly.dead);
+    }
+
+    [Fact]
     public void Job8_AnUnderwaterDischargeAfterFiveSecondsHurtsCreaturesWithin100()
     {
         Player player = AddPlayer();

@@ -269,10 +269,10 @@ namespace MLCat
                                     // counts as a hit, so a slowed dive does not strike.
                                     if (Custom.DistLess(self.mainBodyChunk.pos, x.pos, 60f) && (self.mainBodyChunk.vel - x.vel).magnitude >= 30)
                                     {
-                                        // The cast assumes the creature's state is a HealthState;
-                                        // above 0.2 health it takes damage, at 0.2 or below it is
-                                        // killed outright.
-                                        float health = ((crea.State) as HealthState).health; //do not hit those has low health.
+                                        // Above 0.2 health the creature takes damage, at 0.2 or
+                                        // below it is killed outright; a creature whose state holds
+                                        // no health counts as above.
+                                        float health = ((crea.State) as HealthState)?.health ?? 1f; //do not hit those has low health.
                                         if (health > 0.2f)
                                         {
                                             crea.Violence(self.mainBodyChunk, new Vector2?(new Vector2((float)Random.Range(-5, 5), 0.2f * self.mainBodyChunk.vel.y)), crea.mainBodyChunk, null, Creature.DamageType.Electric, Plugin.option.cfgstrikedmg.Value, (float)Random.Range(250, 300));
