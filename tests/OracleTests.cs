@@ -94,6 +94,11 @@ public class OracleTests : Scene
         behavior.inActionCounter = 48;
         meet.Update();
         Assert.Equal(12, player.playerState.foodInStomach);
+        Save.SLOracleState.playerEncounters = 0;
+        behavior.NewAction(Actions.MeetWhite_StartDialog);
+        behavior.inActionCounter = 48;
+        meet.Update();
+        Assert.Equal(24, player.playerState.foodInStomach);
     }
 
     [Fact]

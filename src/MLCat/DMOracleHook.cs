@@ -18,8 +18,7 @@ namespace MLCat
     {
         /// <summary>
         /// Copy of the save's SLOracleState.playerEncounters, taken when the StartDialog sequence
-        /// ends. While it is 1 or more, that sequence returns early for its first 48 ticks, so the
-        /// pull, circle and food gift do not play a second time.
+        /// ends.
         /// </summary>
         public int MeetCount;
 
@@ -271,9 +270,11 @@ namespace MLCat
             }
             else if (ModManager.MSC && self.owner.action == MoreSlugcatsEnums.SSOracleBehaviorAction.MeetWhite_StartDialog)
             {
+                // While the save records an encounter, the first 48 ticks return early, so the
+                // pull, circle and food gift do not play a second time.
                 if (self.owner.inActionCounter < 48)
                 {
-                    if (MeetCount >= 1)
+                    if (self.oracle.room.game.GetStorySession.saveState.miscWorldSaveData.SLOracleState.playerEncounters >= 1)
                     {
                         return;
                     }
@@ -289,7 +290,7 @@ namespace MLCat
                 }
                 if (self.owner.inActionCounter == 48)
                 {
-                    if (MeetCount >= 1)
+                    if (self.oracle.room.game.GetStorySession.saveState.miscWorldSaveData.SLOracleState.playerEncounters >= 1)
                     {
                         return;
                     }
