@@ -165,6 +165,22 @@ public class PlayerTests : Scene
     }
 
     [Fact]
+    public void AStrikeCheaperThanTheJumpIsAffordableOnItsOwn()
+    {
+        Plugin.option.cfgjumpenergy.Value = 500;
+        Plugin.option.cfgstrikeenergy.Value = 250;
+        Player player = AddPlayer();
+        Strike(player).Energy = 400;
+        Press(player, y: 1, jump: true, pickup: true);
+        player.Update(false);
+        Assert.Equal(Vector2.zero, player.mainBodyChunk.vel);
+        Press(player, jump: true, pickup: true);
+        player.Update(false);
+        Assert.Equal(-30f, player.mainBodyChunk.vel.y);
+        Assert.Equal(152, Strike(player).Energy);
+    }
+
+    [Fact]
     public void Job8_AnUnderwaterDischargeAfterFiveSecondsHurtsCreaturesWithin100()
     {
         Player player = AddPlayer();

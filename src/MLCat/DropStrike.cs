@@ -188,13 +188,13 @@ namespace MLCat
 
             else if (!isInZeroG)
             {
-                if (isNotSwimming && isDoingJump && Energy >= Plugin.option.cfgjumpenergy.Value)//jump!
+                if (isNotSwimming && isDoingJump && Energy >= rushCost)//jump!
                 {
 
 
                     // Only one upward boost per airborne stretch; coyoteJumped is cleared by the
                     // surface check above.
-                    if (self.input[0].y > 0 && !coyoteJumped)
+                    if (self.input[0].y > 0 && !coyoteJumped && Energy >= Plugin.option.cfgjumpenergy.Value)
                     {
                         Energy -= Plugin.option.cfgjumpenergy.Value;
 
