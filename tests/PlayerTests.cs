@@ -303,5 +303,16 @@ public class PlayerTests : Scene
         cloud.Update(false);
         player.Update(false);
         Assert.Equal(0f, player.airInLungs);
+        cloud.pos -= new Vector2(100f, 0f);
+        cloud.Update(false);
+        player.Update(false);
+        player.Update(false);
+        Assert.Equal(-1f, player.airInLungs);
+        SporeCloud far = new SporeCloud(cloud.pos + new Vector2(300f, 0f), 10f);
+        room.AddObject(far);
+        cloud.Update(false);
+        far.Update(false);
+        player.Update(false);
+        Assert.Equal(-2f, player.airInLungs);
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Security.Permissions;
 using Menu;
@@ -12,14 +13,14 @@ using BepInEx;
 namespace MLCat
 {
     /// <summary>
-    /// Spore-cloud breathing effect for players whose feature is true. inspore and sporedrown are
-    /// shared by all such players.
+    /// Spore-cloud breathing effect for players whose feature is true. inspore holds each such
+    /// player that a cloud reached since that player's last update; sporedrown is shared by all.
     /// </summary>
     public class StunBySpore
     {
         public int TimeStacker;
         public int sporedrown;
-        public bool inspore;
+        public HashSet<Player> inspore = new HashSet<Player>();
         public PlayerFeature<bool> playerFeature;
 
         public StunBySpore(PlayerFeature<bool> playerFeature)
@@ -47,13 +48,7 @@ namespace MLCat
                         if (Custom.DistLess(creature.mainBodyChunk.pos, self.pos, self.rad + creature.mainBodyChunk.rad +20f))
                         {
                             sporedrown = 10;
-                            inspore = true;
-                        }
-                        else
-                        {
-                            // Each checked player overwrites inspore, so the last one in the
-                            // creature list decides.
-                            inspore = false;
+                            inspore.Add((Player)creature);
                         }
                     }
                 }
@@ -65,10 +60,10 @@ namespace MLCat
             orig.Invoke(self, eu);
             if (playerFeature.TryGet(self, out var value) && value)
             {
-                if (inspore)
+                if (inspore.Remove(self))
                 {
-                    // Lungs lose one unit per update while inspore stays set, after the normal
-                    // update has run.
+                    // Lungs lose one unit per update that follows a cloud's reach, after the
+                    // normal update has run.
                     self.airInLungs--;
                 }
             }
