@@ -98,9 +98,14 @@ public class GraphicsTests : Scene
             Assert.Equal("你的自定义尾巴贴图名", tail.element.name);
             Draw(graphics, sprites);
             float straight = tail.UVvertices[1].y;
+            PlayerGraphics second = new PlayerGraphics(AddPlayer("White", 1));
+            RoomCamera.SpriteLeaser secondSprites = Sprites(second);
             graphics.tail[1].pos = graphics.tail[0].pos + new Vector2(10f, 0f);
-            Draw(graphics, sprites);
+            graphics.Update();
+            Draw(second, secondSprites);
+            graphics.DrawSprites(sprites, new RoomCamera(), 1f, Vector2.zero);
             Assert.Equal(straight + 0.25f, tail.UVvertices[1].y, 3);
+            Assert.Equal(straight, ((TriangleMesh)secondSprites.sprites[2]).UVvertices[1].y, 3);
         }
         finally
         {

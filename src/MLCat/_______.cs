@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using RWCustom;
 using UnityEngine;
 
@@ -14,6 +15,8 @@ namespace MLCat
 
         public float movelength;
         public float num;
+        // Each player's graphics keep their own tail mesh and bend.
+        private static ConditionalWeakTable<PlayerGraphics, 非对称尾巴外观> appearances = new ConditionalWeakTable<PlayerGraphics, 非对称尾巴外观>();
 
         public 非对称尾巴外观() { }
         public void Hook()
@@ -26,6 +29,7 @@ namespace MLCat
         private void PlayerGraphics_InitiateSprites(On.PlayerGraphics.orig_InitiateSprites orig, PlayerGraphics self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam)
         {
             orig.Invoke(self, sLeaser, rCam);
+            非对称尾巴外观 appearance = appearances.GetOrCreateValue(self);
             // The atlas is reloaded every time sprites are initiated, and the static field is
             // shared by every player.
             tailAtlas = Futile.atlasManager.LoadAtlas("atlases/你的自定义尾巴贴图名");
@@ -47,9 +51,9 @@ namespace MLCat
             new TriangleMesh.Triangle(11, 12, 13),
             new TriangleMesh.Triangle(12, 13, 14)
             };
-            tailmesh = new TriangleMesh("你的自定义尾巴贴图名", tris, false, true);
+            appearance.tailmesh = new TriangleMesh("你的自定义尾巴贴图名", tris, false, true);
             // Slot 2 is the player's tail sprite; it is replaced here and kept behind sprite 1.
-            sLeaser.sprites[2] = tailmesh;
+            sLeaser.sprites[2] = appearance.tailmesh;
             sLeaser.sprites[2].MoveBehindOtherNode(sLeaser.sprites[1]);
             self.AddToContainer(sLeaser, rCam, null);
             Debug.Log("New tail applied");
@@ -58,14 +62,15 @@ namespace MLCat
         private void PlayerGraphics_DrawSprites(On.PlayerGraphics.orig_DrawSprites orig, PlayerGraphics self, RoomCamera.SpriteLeaser sLeaser, RoomCamera rCam, float timeStacker, Vector2 camPos)
         {
             orig.Invoke(self, sLeaser, rCam, timeStacker, camPos);
+            非对称尾巴外观 appearance = appearances.GetOrCreateValue(self);
 
             float tailTextureRectSize = tailAtlas._elementsByName["你的自定义尾巴贴图名"].uvTopLeft.y - tailAtlas._elementsByName["你的自定义尾巴贴图名"].uvBottomLeft.y;
 
             // With 15 UV vertices, oddSteps is 6 and evenSteps is 7.
-            int oddSteps = (tailmesh.UVvertices.Length - 2) / 2;
+            int oddSteps = (appearance.tailmesh.UVvertices.Length - 2) / 2;
             int evenSteps = oddSteps + 1;
             float uvProgress = 0f;
-            for (int j = 0; j < tailmesh.UVvertices.Length; j++)
+            for (int j = 0; j < appearance.tailmesh.UVvertices.Length; j++)
             {
                 bool isEven = j % 2 == 0;
                 Vector2 uv = new Vector2(0f, 0f);
@@ -77,7 +82,7 @@ namespace MLCat
                     tailAtlas._elementsByName["你的自定义尾巴贴图名"].uvBottomLeft.y + 0.25f * tailTextureRectSize,
                     tailAtlas._elementsByName["你的自定义尾巴贴图名"].uvBottomLeft.y + 0.75f * tailTextureRectSize,
                     isEven ? 0f : 1f
-                    ) + movelength * 0.25f;
+                    ) + appearance.movelength * 0.25f;
 
                 float numerator;
                 float denominator;
@@ -94,12 +99,13 @@ namespace MLCat
                 // Progress is computed after uv, so each vertex uses the progress from the vertex
                 // before it. Vertex 0 and vertex 1 both get 0, and vertex 2 gets 1/14.
                 uvProgress = numerator / denominator;
-                tailmesh.UVvertices[j] = uv;
+                appearance.tailmesh.UVvertices[j] = uv;
             }
         }
         private void PlayerGraphics_Update(On.PlayerGraphics.orig_Update orig, PlayerGraphics self)
         {
             orig.Invoke(self);
+            非对称尾巴外观 appearance = appearances.GetOrCreateValue(self);
             float tailTextureRectSize = tailAtlas._elementsByName["你的自定义尾巴贴图名"].uvTopRight.y - tailAtlas._elementsByName["你的自定义尾巴贴图名"].uvBottomLeft.y;
             Vector2 HeadTail = (self.owner.bodyChunks[1].pos - self.owner.bodyChunks[0].pos).normalized;
             Vector2 TailTail = (self.tail[1].pos - self.tail[0].pos).normalized;
@@ -108,8 +114,8 @@ namespace MLCat
             // The angle between the body axis and the first tail segment is clamped to ±90
             // degrees. At 90 degrees, movelength equals the full texture height, which gives a
             // shift of a quarter of that height.
-            num = Mathf.Clamp(Vector2.SignedAngle(HeadTail, TailTail), -90, 90);
-            movelength = num * (tailTextureRectSize / 90);
+            appearance.num = Mathf.Clamp(Vector2.SignedAngle(HeadTail, TailTail), -90, 90);
+            appearance.movelength = appearance.num * (tailTextureRectSize / 90);
         }
     }
 }
