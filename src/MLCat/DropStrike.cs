@@ -127,8 +127,8 @@ namespace MLCat
                         self.room.PlaySound(SoundID.Zapper_Zap, 0.5f, 0.6f, 1f);
                         UnityEngine.Debug.Log("Underwater discharge!");
 
-                        // Violence runs once for every body chunk within 100 of the player, so a
-                        // creature with several close chunks is hit several times.
+                        // A creature is hit once, at its first body chunk within 100 of the
+                        // player.
                         foreach (var abscrea in self.room.abstractRoom.creatures)
                         {
                             if (abscrea != null)
@@ -144,6 +144,7 @@ namespace MLCat
                                             self.room.AddObject(new CyanSpark(self.mainBodyChunk.pos, 0.5f));
                                             self.room.PlaySound(SoundID.Jelly_Fish_Tentacle_Stun, crea.mainBodyChunk);
                                             self.room.AddObject(new CreatureSpasmer(crea, true, crea.stun));
+                                            break;
                                         }
                                     }
                                 }
@@ -266,8 +267,9 @@ namespace MLCat
                                 foreach (BodyChunk x in crea.bodyChunks)
                                 {
                                     // Only a close chunk with a relative speed of at least 30
-                                    // counts as a hit, so a slowed dive does not strike.
-                                    if (Custom.DistLess(self.mainBodyChunk.pos, x.pos, 60f) && (self.mainBodyChunk.vel - x.vel).magnitude >= 30)
+                                    // counts as a hit, so a slowed dive does not strike, and only
+                                    // the first hit counts.
+                                    if (onStrike && Custom.DistLess(self.mainBodyChunk.pos, x.pos, 60f) && (self.mainBodyChunk.vel - x.vel).magnitude >= 30)
                                     {
                                         // Above 0.2 health the creature takes damage, at 0.2 or
                                         // below it is killed outright; a creature whose state holds
@@ -280,9 +282,8 @@ namespace MLCat
                                             self.room.PlaySound(SoundID.Jelly_Fish_Tentacle_Stun, crea.mainBodyChunk);
                                             self.room.AddObject(new CreatureSpasmer(crea, true, crea.stun));
                                             crea.SetKillTag(self.abstractCreature);
-                                            // Clearing the flag stops later creatures from being
-                                            // hit by the next Update, though the current loop
-                                            // keeps running.
+                                            // Clearing the flag ends the strike, so no later chunk
+                                            // or creature is hit.
                                             onStrike = false;
                                         }
                                         else
