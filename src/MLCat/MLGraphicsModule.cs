@@ -285,11 +285,11 @@ public class MLGraphicsModule
         {
             bool flag = j % 2 == 0;
             Vector2 zero = Vector2.zero;
+            // Each vertex takes its own u-coordinate: even vertices run from 0 to 1 in sevenths and
+            // odd ones in sixths. With 15 UV vertices, num2 = 6 and num3 = 7.
+            num4 = (float)(flag ? j : (j - 1)) / (float)((!flag) ? (2 * num2) : (2 * num3));
             zero.x = Mathf.Lerp(tailAtlas._elementsByName["ML-Tail"].uvBottomLeft.x, tailAtlas._elementsByName["ML-Tail"].uvTopRight.x, num4);
             zero.y = Mathf.Lerp(tailAtlas._elementsByName["ML-Tail"].uvBottomLeft.y + 0.25f * num, tailAtlas._elementsByName["ML-Tail"].uvBottomLeft.y + 0.75f * num, flag ? 0f : 1f) + 0.25f * movelength;
-            // num4 is set after zero.x is used, so each vertex takes the u-coordinate worked out
-            // on the previous pass. With 15 UV vertices, num2 = 6 and num3 = 7.
-            num4 = (float)(flag ? j : (j - 1)) / (float)((!flag) ? (2 * num2) : (2 * num3));
             tailmesh.UVvertices[j] = zero;
             // The bound check keeps the write inside glowmesh when its vertex count is smaller.
             if (j < glowmesh.vertices.Length)

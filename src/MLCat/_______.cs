@@ -74,7 +74,6 @@ namespace MLCat
             {
                 bool isEven = j % 2 == 0;
                 Vector2 uv = new Vector2(0f, 0f);
-                uv.x = Mathf.Lerp(tailAtlas._elementsByName["你的自定义尾巴贴图名"].uvBottomLeft.x, tailAtlas._elementsByName["你的自定义尾巴贴图名"].uvTopRight.x, uvProgress);
                 // Only the middle half of the texture height is used, from 25% to 75%. Even
                 // vertices take the lower edge and odd ones the upper edge, and the whole band is
                 // shifted by a quarter of movelength.
@@ -96,9 +95,10 @@ namespace MLCat
                     numerator = (float)(j - 1);
                     denominator = (float)(2 * oddSteps);
                 }
-                // Progress is computed after uv, so each vertex uses the progress from the vertex
-                // before it. Vertex 0 and vertex 1 both get 0, and vertex 2 gets 1/14.
+                // Each vertex takes its own progress: even vertices run from 0 to 1 in sevenths and
+                // odd ones in sixths, so both edges span the whole texture width.
                 uvProgress = numerator / denominator;
+                uv.x = Mathf.Lerp(tailAtlas._elementsByName["你的自定义尾巴贴图名"].uvBottomLeft.x, tailAtlas._elementsByName["你的自定义尾巴贴图名"].uvTopRight.x, uvProgress);
                 appearance.tailmesh.UVvertices[j] = uv;
             }
         }
